@@ -162,7 +162,7 @@ namespace CompararRepositorios
             // Usando o ProcessStartInfo class
             Process processo = new System.Diagnostics.Process();
             System.Diagnostics.ProcessStartInfo iniciador = new System.Diagnostics.ProcessStartInfo();
-            iniciador.FileName = "C:\\Program Files\\ExamDiff Pro\\ExamDiff.exe";
+            iniciador.FileName = Properties.Settings.Default.CaminhoExamDiff;
             // Each path is quoted so a path containing spaces stays a single argument.
             iniciador.Arguments = "\"" + arquivo1 + "\" \"" + arquivo2 + "\"";
             processo.StartInfo = iniciador;

@@ -12,5 +12,14 @@ namespace CompararRepositorios.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("C:\\Program Files\\ExamDiff Pro\\ExamDiff.exe")]
+        public string CaminhoExamDiff {
+            get {
+                return ((string)(this["CaminhoExamDiff"]));
+            }
+        }
     }
 }
