@@ -176,5 +176,33 @@ namespace CompararRepositorios.Tests
             Assert.True(colecao.ArquivoDivergenteEntreRepositorios(Rel("ultimo.txt")));
             Assert.Equal(new[] { Path.Combine(raiz, "A", "uma.txt") }, colecao.ArquivosBaseParaCopia());
         }
+        [Fact]
+        public void LeituraECopiaNosCasosDeBorda()
+        {
+            string bloqueado = Path.Combine(Escrever("A", "P/bloqueado.txt", "1"), "P", "bloqueado.txt");
+            File.SetAttributes(bloqueado, FileAttributes.ReadOnly);
+            Escrever("B", "P/bloqueado.txt", "1");
+            Escrever("A", "P/obj/lixo.txt", "A");
+            Escrever("B", "P/obj/lixo.txt", "BB");
+            Escrever("A", ".gitignore", "raiz");
+            Escrever("B", ".gitignore", "raiz");
+            Escrever("A", "src/.gitignore", "src-A");
+            Escrever("B", "src/.gitignore", "src-B");
+            Escrever("A", "P/P.csproj", Projeto("Janela.cs", "MinhaJanela.cs"));
+            Escrever("A", "P/MinhaJanela.cs", "minha");
+            Escrever("B", "P/P.csproj", Projeto("Janela.cs"));
+            ColecaoRepositorio colecao;
+            using (File.Open(bloqueado, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                colecao = Comparar("A", "B");
+            }
+
+            Assert.DoesNotContain(Rel("P", "obj", "lixo.txt"), colecao.ListarArquivosDivergentes());
+            colecao.CopiarArquivoParaDemaisRepositorios("A", Rel("src", ".gitignore"));
+            colecao.CopiarArquivoParaDemaisRepositorios("A", Rel("P", "MinhaJanela.cs"));
+            Assert.Equal("raiz", File.ReadAllText(Path.Combine(raiz, "B", ".gitignore")));
+            Assert.Equal("src-A", File.ReadAllText(Path.Combine(raiz, "B", "src", ".gitignore")));
+            Assert.Equal(new[] { "Janela.cs", "MinhaJanela.cs" }, Includes("B", "P/P.csproj"));
+        }
     }
 }

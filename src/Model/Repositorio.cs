@@ -36,7 +36,7 @@ namespace CompararRepositorios.Model
             foreach (string arq in arquivos)
             {
                 // Paths containing an obj folder segment are skipped.
-                if (!arq.Contains("\\obj\\"))
+                if (!arq.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar))
                 {
                     // Replace removes every occurrence of the root text, not only the prefix,
                     // which gives e.g. "\src\a.cs" for root "C:\r".
@@ -62,9 +62,8 @@ namespace CompararRepositorios.Model
             {
                 try
                 {
-                    // The stream is opened with the default read/write access, so read-only or
-                    // locked files make the scan throw.
-                    FileStream readStream = fileInfo.Open(FileMode.Open);
+                    // Opened for reading only, so read-only files can be hashed.
+                    FileStream readStream = fileInfo.OpenRead();
                     readStream.Position = 0;
                     byte[] bytes = sha256.ComputeHash(readStream);
                     StringBuilder builder = new StringBuilder();
@@ -127,9 +126,10 @@ namespace CompararRepositorios.Model
 
         public DadosArquivoDTO GetDadosArquivoCaminhoAbsoluto(string caminhoAbsoluto)
         {
-            // The first entry whose relative path is a suffix of the absolute path is returned, so
-            // a short path like "\a.cs" can match "\x\a.cs".
-            return this.Arquivos.FirstOrDefault((x) => caminhoAbsoluto.EndsWith(x.CaminhoRelativo));
+            // The longest relative path that ends the absolute path wins, so "\x\a.cs" is not
+            // taken for "\a.cs".
+            return this.Arquivos.Where((x) => caminhoAbsoluto.EndsWith(x.CaminhoRelativo))
+                .OrderByDescending((x) => x.CaminhoRelativo.Length).FirstOrDefault();
         }
 
         public string CaminhoAbsolutoArquivo(string caminhoRelativo)
@@ -285,9 +285,9 @@ namespace CompararRepositorios.Model
                                  if (elementoCompile.Name == nomeDoCompile)
                                  {
                                     string include = elementoCompile.GetAttribute("Include");
-                                    // Include is matched as a suffix of the full path, so "a.cs"
-                                    // also matches "...\xa.cs".
-                                    if (caminhoRelativo.EndsWith(include))
+                                    // Include must end the full path right after a separator, so
+                                    // "a.cs" does not match "...\xa.cs".
+                                    if (caminhoRelativo.EndsWith(Path.DirectorySeparatorChar + include))
                                     {
                                         return elementoCompile;
                                     }
