@@ -175,6 +175,9 @@ namespace CompararRepositorios.Tests
 
             Assert.True(colecao.ArquivoDivergenteEntreRepositorios(Rel("ultimo.txt")));
             Assert.Equal(new[] { Path.Combine(raiz, "A", "uma.txt") }, colecao.ArquivosBaseParaCopia());
+            colecao.GetRepositorio("C").CopiarArquivosFaltantes(colecao.ArquivosBaseParaCopia());
+            Assert.True(File.Exists(Path.Combine(raiz, "C", "uma.txt")));
+            Assert.False(File.Exists(Path.Combine(raiz, "C", "duas.txt")));
         }
         [Fact]
         public void LeituraECopiaNosCasosDeBorda()

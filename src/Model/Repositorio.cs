@@ -152,6 +152,8 @@ namespace CompararRepositorios.Model
                 if (dadosArquivo.SHA256 == "")
                 {
                     string arquivoOrigem = arquivosParaCopia.FirstOrDefault(x => x.EndsWith(dadosArquivo.CaminhoRelativo));
+                    // A file with two versions elsewhere has no source and stays missing.
+                    if (arquivoOrigem == null) continue;
                     string arquivoDestino = DiretorioRaiz + dadosArquivo.CaminhoRelativo;
 
                     CopiarArquivo(arquivoOrigem, arquivoDestino);
