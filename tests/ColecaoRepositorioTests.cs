@@ -149,7 +149,7 @@ namespace CompararRepositorios.Tests
         {
             Escrever("A", "P/P.csproj", Projeto("a.cs", "novo.cs"));
             Escrever("A", "P/novo.cs", "novo");
-            Escrever("B", "P/P.csproj", Projeto("a.cs"));
+            Escrever("B", "P/P.csproj", Projeto("a.cs").Replace("<ItemGroup>", "<!-- c --><ItemGroup><!-- c -->"));
             ColecaoRepositorio colecao = Comparar("A", "B");
             Repositorio destino = colecao.GetRepositorio("B");
             Assert.True(destino.PossuiArquivosFaltantes());

@@ -312,6 +312,8 @@ namespace CompararRepositorios.Model
             noesProjeto.Reset();
             while (noesProjeto.MoveNext())
             {
+                // Comments and other non-element nodes are skipped, as in ElementoCompile.
+                if (!(noesProjeto.Current is XmlElement)) continue;
                 XmlElement elementoItemGroup = (XmlElement)noesProjeto.Current;
                 if (elementoItemGroup.Name != "ItemGroup")
                 {
@@ -323,6 +325,7 @@ namespace CompararRepositorios.Model
                     itensDoGrupo.Reset();
                     while (itensDoGrupo.MoveNext())
                     {
+                        if (!(itensDoGrupo.Current is XmlElement)) continue;
                         XmlElement elementoCompile = (XmlElement)itensDoGrupo.Current;
                         if (elementoCompile.Name == "Compile")
                         {
@@ -344,6 +347,7 @@ namespace CompararRepositorios.Model
             string include = ((XmlElement)compile).GetAttribute("Include");
             for (int pos = 0; pos < listaItens.Count; pos++)
             {
+                if (!(listaItens[pos] is XmlElement)) continue;
                 string includeCompare = ((XmlElement)listaItens[pos]).GetAttribute("Include");
                 if (include.CompareTo(includeCompare) < 0 && compile.Name == listaItens[pos].Name)
                 {
