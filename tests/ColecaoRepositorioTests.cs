@@ -149,14 +149,17 @@ namespace CompararRepositorios.Tests
         {
             Escrever("A", "P/P.csproj", Projeto("a.cs", "novo.cs"));
             Escrever("A", "P/novo.cs", "novo");
+            Escrever("A", "P/so.txt", "P");
             Escrever("B", "P/P.csproj", Projeto("a.cs").Replace("<ItemGroup>", "<!-- c --><ItemGroup><!-- c -->"));
-            ColecaoRepositorio colecao = Comparar("A", "B");
+            Escrever("C", "so.txt", "raiz");
+            ColecaoRepositorio colecao = Comparar("A", "B", "C");
             Repositorio destino = colecao.GetRepositorio("B");
             Assert.True(destino.PossuiArquivosFaltantes());
 
             destino.CopiarArquivosFaltantes(colecao.ArquivosBaseParaCopia());
 
             Assert.Equal("novo", File.ReadAllText(Path.Combine(raiz, "B", "P", "novo.cs")));
+            Assert.Equal("raiz", File.ReadAllText(Path.Combine(raiz, "B", "so.txt")));
             Assert.Equal(new[] { "a.cs", "novo.cs" }, Includes("B", "P/P.csproj"));
             Assert.False(destino.PossuiArquivosFaltantes());
         }

@@ -151,7 +151,10 @@ namespace CompararRepositorios.Model
             {
                 if (dadosArquivo.SHA256 == "")
                 {
-                    string arquivoOrigem = arquivosParaCopia.FirstOrDefault(x => x.EndsWith(dadosArquivo.CaminhoRelativo));
+                    // The source's own entry is the longest relative path that ends it, so
+                    // "\src\.gitignore" is not taken for "\.gitignore".
+                    string arquivoOrigem = arquivosParaCopia.FirstOrDefault(x => x.EndsWith(dadosArquivo.CaminhoRelativo)
+                        && GetDadosArquivoCaminhoAbsoluto(x) == dadosArquivo);
                     // A file with two versions elsewhere has no source and stays missing.
                     if (arquivoOrigem == null) continue;
                     string arquivoDestino = DiretorioRaiz + dadosArquivo.CaminhoRelativo;
