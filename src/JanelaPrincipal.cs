@@ -166,8 +166,10 @@ namespace CompararRepositorios
             // Each path is quoted so a path containing spaces stays a single argument.
             iniciador.Arguments = "\"" + arquivo1 + "\" \"" + arquivo2 + "\"";
             processo.StartInfo = iniciador;
-            // Start returns without waiting for the diff tool to exit.
+            // Start returns without waiting for the diff tool to exit; Dispose releases only this
+            // process handle and leaves the viewer open.
             processo.Start();
+            processo.Dispose();
         }
 
         private void botaoAcao_Click(object sender, EventArgs e)
