@@ -125,7 +125,7 @@ namespace CompararRepositorios
                     DadosArquivoDTO diffRow = repo.GetDadosArquivo(nomeArquivo);
                     // Every repository must return data for every divergent name, since the result
                     // is dereferenced here.
-                    valores.Add(diffRow.TamanhoBits.ToString());
+                    valores.Add(diffRow.TamanhoBytes.ToString());
                 }
                 tabela.Rows.Add(valores.ToArray());
             }

@@ -72,7 +72,7 @@ namespace CompararRepositorios.Tests
             colecao.AdicionarRepositorio("A", a);
 
             DadosArquivoDTO dados = colecao.GetRepositorio("A").GetDadosArquivo(Rel("Proj", "a.cs"));
-            Assert.Equal(3, dados.TamanhoBits);
+            Assert.Equal(3, dados.TamanhoBytes);
             Assert.Equal("ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad", dados.SHA256);
             Assert.Contains("mesmo nome", Assert.Throws<Exception>(() => colecao.AdicionarRepositorio("A", raiz)).Message);
             Assert.Contains("mesmo diretório raiz", Assert.Throws<Exception>(() => colecao.AdicionarRepositorio("B", a)).Message);
@@ -93,7 +93,7 @@ namespace CompararRepositorios.Tests
 
             Assert.Equal(new[] { Rel("mudou.txt"), Rel("sub", "so.txt") }, colecao.ListarArquivosDivergentes().OrderBy(x => x));
             DadosArquivoDTO faltante = colecao.GetRepositorio("B").GetDadosArquivo(Rel("sub", "so.txt"));
-            Assert.Equal(0, faltante.TamanhoBits);
+            Assert.Equal(0, faltante.TamanhoBytes);
             Assert.False(faltante.Existe);
         }
 

@@ -12,10 +12,7 @@ namespace CompararRepositorios.Model
 
         public string NomeArquivo { get; set; }
 
-        /// <summary>
-        /// Holds FileInfo.Length, which is a byte count.
-        /// </summary>
-        public long TamanhoBits { get; set; }
+        public long TamanhoBytes { get; set; }
 
         public DateTime UltimaModificacao { get; set; }
 

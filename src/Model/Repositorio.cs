@@ -46,7 +46,7 @@ namespace CompararRepositorios.Model
                     {
                         CaminhoRelativo = caminhoRelativo,
                         NomeArquivo = fileInfo.Name,
-                        TamanhoBits = fileInfo.Length,
+                        TamanhoBytes = fileInfo.Length,
                         UltimaModificacao = fileInfo.LastWriteTime,
                         SHA256 = CriarCodigoSHA256(fileInfo),
                         Existe = true
@@ -109,7 +109,7 @@ namespace CompararRepositorios.Model
                     {
                         CaminhoRelativo = arquivo,
                         NomeArquivo = Path.GetFileName(arquivo),
-                        TamanhoBits = 0,
+                        TamanhoBytes = 0,
                         UltimaModificacao = DateTime.MinValue,
                         SHA256 = "",
                         Existe = false
@@ -161,7 +161,7 @@ namespace CompararRepositorios.Model
 
                     CopiarArquivo(arquivoOrigem, arquivoDestino);
                     FileInfo fileInfo = new FileInfo(arquivoDestino);
-                    dadosArquivo.TamanhoBits = fileInfo.Length;
+                    dadosArquivo.TamanhoBytes = fileInfo.Length;
                     dadosArquivo.UltimaModificacao = fileInfo.LastWriteTime;
                     dadosArquivo.SHA256 = CriarCodigoSHA256(fileInfo);
                     dadosArquivo.Existe = true;
@@ -375,7 +375,7 @@ namespace CompararRepositorios.Model
                 AtualizarArquivoConfiguracao(arquivo, arquivoDestino);
             }
             FileInfo fileInfo = new FileInfo(arquivoDestino);
-            dadosArquivo.TamanhoBits = fileInfo.Length;
+            dadosArquivo.TamanhoBytes = fileInfo.Length;
             dadosArquivo.UltimaModificacao = fileInfo.LastWriteTime;
             dadosArquivo.SHA256 = CriarCodigoSHA256(fileInfo);
             dadosArquivo.Existe = true;
