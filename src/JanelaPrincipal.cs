@@ -122,10 +122,10 @@ namespace CompararRepositorios
                 valores.Add(nomeArquivo);
                 foreach (Repositorio repo in listaRepositorios)
                 {
-                    DadosArquivoDTO diffRow = repo.GetDadosArquivo(nomeArquivo);
+                    DadosArquivoDTO dadosArquivo = repo.GetDadosArquivo(nomeArquivo);
                     // Every repository must return data for every divergent name, since the result
                     // is dereferenced here.
-                    valores.Add(diffRow.TamanhoBytes.ToString());
+                    valores.Add(dadosArquivo.TamanhoBytes.ToString());
                 }
                 tabela.Rows.Add(valores.ToArray());
             }

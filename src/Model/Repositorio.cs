@@ -249,13 +249,13 @@ namespace CompararRepositorios.Model
         /// Only .cs maps to Compile and .resx to EmbeddedResource; other extensions leave the name
         /// empty, so nothing is found.
         /// </summary>
-        private XmlElement ElementoCompile(XmlDocument documento, string caminhoRelativo)
+        private XmlElement ElementoCompile(XmlDocument documento, string caminhoAbsoluto)
         {
             string nomeDoCompile = "";
-            if (caminhoRelativo.EndsWith(".cs"))
+            if (caminhoAbsoluto.EndsWith(".cs"))
             {
                 nomeDoCompile = "Compile";
-            }else if (caminhoRelativo.EndsWith(".resx"))
+            }else if (caminhoAbsoluto.EndsWith(".resx"))
             {
                 nomeDoCompile = "EmbeddedResource";
             }
@@ -292,7 +292,7 @@ namespace CompararRepositorios.Model
                                     string include = elementoCompile.GetAttribute("Include");
                                     // Include must end the full path right after a separator, so
                                     // "a.cs" does not match "...\xa.cs".
-                                    if (caminhoRelativo.EndsWith(Path.DirectorySeparatorChar + include))
+                                    if (caminhoAbsoluto.EndsWith(Path.DirectorySeparatorChar + include))
                                     {
                                         return elementoCompile;
                                     }
