@@ -263,7 +263,7 @@ namespace CompararRepositorios.Model
             noesProjeto.Reset();
             while (noesProjeto.MoveNext())
             {
-                if (noesProjeto.Current.GetType().ToString() != "System.Xml.XmlElement")
+                if (!(noesProjeto.Current is XmlElement))
                 {
                     continue;
                 }
@@ -280,7 +280,7 @@ namespace CompararRepositorios.Model
                         itensDoGrupo.Reset();
                         while (itensDoGrupo.MoveNext())
                         {
-                            if (itensDoGrupo.Current.GetType().ToString() != "System.Xml.XmlElement")
+                            if (!(itensDoGrupo.Current is XmlElement))
                             {
                                 continue;
                             }
