@@ -43,8 +43,7 @@ namespace CompararRepositorios
         private void botaoAdicionarRepositorio_Click(object sender, EventArgs e)
         {
             Janelas.AdicionarRepositorio dialogo = new Janelas.AdicionarRepositorio();
-            System.Windows.Forms.DialogResult result = dialogo.ShowDialog(this);
-            if (result == System.Windows.Forms.DialogResult.OK)
+            if (dialogo.ShowDialog(this) == DialogResult.OK)
             {
                 try
                 {
@@ -101,7 +100,7 @@ namespace CompararRepositorios
             // Columns are number, file, then one per repository, e.g. repositories A and B give
             // "N.°", "Arquivo", "A", "B". Adding a repository named like an existing column
             // throws.
-            DataTable tabela = new System.Data.DataTable();
+            DataTable tabela = new DataTable();
             tabela.Columns.Add("N.°", typeof(int));
             tabela.Columns.Add("Arquivo", typeof(string));
             List<Repositorio> listaRepositorios = new List<Repositorio>();
@@ -160,8 +159,8 @@ namespace CompararRepositorios
         private void AbrirExamDiff(string arquivo1, string arquivo2)
         {
             // Usando o ProcessStartInfo class
-            Process processo = new System.Diagnostics.Process();
-            System.Diagnostics.ProcessStartInfo iniciador = new System.Diagnostics.ProcessStartInfo();
+            Process processo = new Process();
+            ProcessStartInfo iniciador = new ProcessStartInfo();
             iniciador.FileName = Properties.Settings.Default.CaminhoExamDiff;
             // Each path is quoted so a path containing spaces stays a single argument.
             iniciador.Arguments = "\"" + arquivo1 + "\" \"" + arquivo2 + "\"";

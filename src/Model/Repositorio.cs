@@ -32,7 +32,7 @@ namespace CompararRepositorios.Model
         public void LerDiretorio()
         {
             this.Arquivos.Clear();
-            String[] arquivos = Directory.GetFiles(this.DiretorioRaiz, "*.*", System.IO.SearchOption.AllDirectories);
+            String[] arquivos = Directory.GetFiles(this.DiretorioRaiz, "*.*", SearchOption.AllDirectories);
             foreach (string arq in arquivos)
             {
                 // Paths containing an obj folder segment are skipped.
@@ -178,8 +178,7 @@ namespace CompararRepositorios.Model
             FileInfo infoArquivoDestino = new FileInfo(arquivoDestino);
             // The target folder may not exist yet for a new file, so it is created before
             // File.Copy, which overwrites any existing file.
-            DirectoryInfo diretorioInfo = new DirectoryInfo(infoArquivoDestino.Directory.FullName);
-            if (!diretorioInfo.Exists)
+            if (!infoArquivoDestino.Directory.Exists)
             {
                 Directory.CreateDirectory(infoArquivoDestino.Directory.FullName);
             }
@@ -232,7 +231,7 @@ namespace CompararRepositorios.Model
         /// </summary>
         public string BuscarArquivoCsproj(string diretorio)
         {
-            string[] csproj = Directory.GetFiles(diretorio, "*.csproj", System.IO.SearchOption.TopDirectoryOnly);
+            string[] csproj = Directory.GetFiles(diretorio, "*.csproj", SearchOption.TopDirectoryOnly);
             if (csproj.Length == 0)
             {
                 FileInfo fileInfo = new FileInfo(diretorio);
